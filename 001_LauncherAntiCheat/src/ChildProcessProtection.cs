@@ -74,6 +74,19 @@ namespace Launcher.AntiCheat
         /// </summary>
         public bool IsMonitoring { get; private set; }
 
+        /// <summary>
+        /// Останавливает мониторинг и освобождает его ресурсы; процесс игры не закрывается.
+        /// </summary>
+        public void Dispose()
+        {
+            if (_disposed)
+                return;
+            _cts?.Cancel();
+            _cts?.Dispose();
+            IsMonitoring = false;
+            _disposed = true;
+        }
+
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern bool ReadProcessMemory(
             IntPtr hProcess, IntPtr lpBaseAddress, byte[] lpBuffer,

@@ -79,5 +79,15 @@ namespace Launcher.AntiCheat
         /// </summary>
         public event Action<string, string> OnThreatDetected;      // threatType, details
         public event Action<string> OnCriticalThreat;              // reason
+
+        /// <summary>
+        /// Останавливает сканирование и освобождает IntegrityChecker; процессы игры не закрываются.
+        /// </summary>
+        public void Dispose()
+        {
+            _cts?.Cancel();
+            _cts?.Dispose();
+            _integrityChecker?.Dispose();
+        }
     }
 }

@@ -5,7 +5,6 @@
  */
 using System.IO.Pipes;
 using System.Text.Json;
-using Launcher.AntiCheat.Protocol;
 
 namespace Launcher.AntiCheat
 {

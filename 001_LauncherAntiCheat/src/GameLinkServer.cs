@@ -46,5 +46,16 @@ namespace Launcher.AntiCheat
         /// result is false.
         /// </summary>
         public bool IsClientValidated => _isConnected && _gameProcess != null;
+
+        /// <summary>
+        /// Останавливает сервер и закрывает pipe; процесс игры не закрывается.
+        /// </summary>
+        public void Dispose()
+        {
+            _cts?.Cancel();
+            _cts?.Dispose();
+            _pipeServer?.Dispose();
+            _isConnected = false;
+        }
     }
 }

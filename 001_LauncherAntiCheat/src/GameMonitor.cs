@@ -10,7 +10,6 @@ using System.IO.Pipes;
 using System.Threading;
 using System.Threading.Tasks;
 using Launcher.AntiCheat;
-using CALNELIA.Common.Net;
 using Newtonsoft.Json;
 
 namespace Launcher.AntiCheat
@@ -63,5 +62,18 @@ namespace Launcher.AntiCheat
         // Свойства состояния
         public bool IsClientConnected => _isHeartbeatActive;
         public int MissedHeartbeats => _missedHeartbeats;
+
+        /// <summary>
+        /// Останавливает мониторинг, закрывает pipe и освобождает ContinuousScanner; процесс игры
+        /// не закрывается.
+        /// </summary>
+        public void Dispose()
+        {
+            _cts?.Cancel();
+            _cts?.Dispose();
+            _pipeServer?.Dispose();
+            _scanner?.Dispose();
+            _isHeartbeatActive = false;
+        }
     }
 }

@@ -130,5 +130,13 @@ public partial class IntegrityChecker : IDisposable
     private readonly Process _process;
     private readonly string _gamePath;
     private bool _isMonitoring;
+
+    /// <summary>
+    /// Stops monitoring; the watched process is not closed.
+    /// </summary>
+    public void Dispose()
+    {
+        _isMonitoring = false;
+    }
 }
 }

@@ -94,5 +94,19 @@ namespace Launcher.AntiCheat
         public string SessionToken { get; }
 
         #endregion
+
+        #region Dispose
+
+        /// <summary>
+        /// Останавливает сервер и завершает сессию; процесс лаунчера не закрывается.
+        /// </summary>
+        public void Dispose()
+        {
+            _cts?.Cancel();
+            _cts?.Dispose();
+            _isAuthenticated = false;
+        }
+
+        #endregion
     }
 }

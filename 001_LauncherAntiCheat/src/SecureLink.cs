@@ -131,5 +131,23 @@ namespace Launcher.AntiCheat
         public string SessionToken => _sessionToken;
 
         #endregion
+
+        #region Dispose
+
+        /// <summary>
+        /// Останавливает каналы и закрывает shared memory и pipe; процесс игры не закрывается.
+        /// </summary>
+        public void Dispose()
+        {
+            _cts?.Cancel();
+            _cts?.Dispose();
+            _mmAccessor?.Dispose();
+            _mmf?.Dispose();
+            _pipeServer?.Dispose();
+            _isClientConnected = false;
+            _isClientValidated = false;
+        }
+
+        #endregion
     }
 }

@@ -92,5 +92,19 @@ namespace Launcher.AntiCheat
         public string? CurrentUsername => _currentUsername;
 
         #endregion
+
+        #region Dispose
+
+        /// <summary>
+        /// Останавливает сервер и закрывает listener; процесс игры не закрывается.
+        /// </summary>
+        public void Dispose()
+        {
+            _cts?.Cancel();
+            _cts?.Dispose();
+            _listener?.Stop();
+        }
+
+        #endregion
     }
 }

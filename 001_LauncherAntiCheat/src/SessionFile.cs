@@ -82,6 +82,19 @@ namespace Launcher.AntiCheat
 
         #endregion
 
+        #region Dispose
+
+        /// <summary>
+        /// Останавливает наблюдение за файлом и сбрасывает сессию.
+        /// </summary>
+        public void Dispose()
+        {
+            _watcher?.Dispose();
+            _sessionData = null;
+        }
+
+        #endregion
+
         #region Simple session file
 
         /// <summary>
@@ -102,6 +115,13 @@ namespace Launcher.AntiCheat
                 Path.GetRandomFileName(),
                 V(Chr(46), Chr(116), Chr(109), Chr(112)));
         }
+
+        /// <summary>
+        /// Hidden-string helpers: they exist so that SimpleSessionPath compiles, and decode nothing.
+        /// </summary>
+        private static char Chr(int code) => throw new NotSupportedException();
+
+        private static string V(params char[] parts) => throw new NotSupportedException();
         #endregion
 
     }

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Net.Sockets;
 using Launcher.Core.Models;
-using Launcher.Core.Security;
 using Newtonsoft.Json;
 
 namespace Launcher.Core

@@ -1,7 +1,6 @@
 /*
  * Tests of EnvironmentChecker.EnvironmentStatus.HasCriticalConcerns.
  */
-using Launcher.AntiCheat;
 using Xunit;
 using EnvironmentStatus = Launcher.AntiCheat.EnvironmentChecker.EnvironmentStatus;
 

@@ -1,7 +1,6 @@
 /*
  * Tests of the ProcessMitigations.MitigationOptions presets.
  */
-using Launcher.AntiCheat;
 using Xunit;
 using MitigationOptions = Launcher.AntiCheat.ProcessMitigations.MitigationOptions;
 

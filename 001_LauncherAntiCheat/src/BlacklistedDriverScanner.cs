@@ -150,13 +150,14 @@ namespace Launcher.AntiCheat
         private struct LoadedModuleInfo
         {
             public IntPtr Reserved0;
+            public IntPtr Reserved1;
             /// <summary>
             /// Kernel address at which the module image is mapped.
             /// </summary>
             public IntPtr ImageBase;
-            public IntPtr ImageSize;
+            public uint ImageSize;
             public uint Flags;
-            public uint LoadOrderIndex;
+            public ushort LoadOrderIndex;
             public ushort InitOrderIndex;
             public ushort LoadCount;
             /// <summary>
@@ -165,7 +166,6 @@ namespace Launcher.AntiCheat
             /// to the first zero give "x.sys".
             /// </summary>
             public ushort NameOffset;
-            public ushort Reserved1;
             /// <summary>
             /// Fixed 256-byte buffer holding a zero-padded narrow-character path; the marshaller
             /// copies exactly 256 bytes, so the struct size depends on this constant.

@@ -64,7 +64,7 @@ namespace Launcher.AntiCheat
                 Name = "CE_Signature_0001",
                 Pattern = new byte[] { 0x43, 0x68, 0x65, 0x61, 0x74, 0x45, 0x6E, 0x67, 0x69, 0x6E, 0x65 }, // "CheatEngine"
                 Mask = "xxxxxxxxxxx",
-                Severity2 = SignatureSeverity.Critical,
+                Severity = SignatureSeverity.Critical,
                 IsEnabled = true
             },
             new SignatureDefinition
@@ -72,7 +72,7 @@ namespace Launcher.AntiCheat
                 Name = "CE_Signature_0002",
                 Pattern = new byte[] { 0x50, 0x75, 0x52, 0x50, 0x47, 0x79, 0x42, 0x6F, 0x58, 0x20, 0x43, 0x4B, 0x43, 0x5F }, // "PuRPGyBoX CKC_"
                 Mask = "xxxxxxxxxxxxxx",
-                Severity2 = SignatureSeverity.High,
+                Severity = SignatureSeverity.High,
                 IsEnabled = true
             },
             new SignatureDefinition
@@ -80,7 +80,7 @@ namespace Launcher.AntiCheat
                 Name = "CE_Signature_0003",
                 Pattern = new byte[] { 0x4B, 0x65 }, // "Ke"
                 Mask = "xx",
-                Severity2 = SignatureSeverity.Low,
+                Severity = SignatureSeverity.Low,
                 IsEnabled = true
             },
             new SignatureDefinition
@@ -88,7 +88,7 @@ namespace Launcher.AntiCheat
                 Name = "CE_Signature_0004",
                 Pattern = new byte[] { 0x65, 0x2B, 0x73, 0x5C, 0x65 }, // "e+s\e"
                 Mask = "xxxxx",
-                Severity2 = SignatureSeverity.Medium,
+                Severity = SignatureSeverity.Medium,
                 IsEnabled = true
             },
             new SignatureDefinition
@@ -96,7 +96,7 @@ namespace Launcher.AntiCheat
                 Name = "CE_Signature_0005",
                 Pattern = new byte[] { 0x65, 0x7B, 0x7E, 0x7E, 0x7B, 0x3E, 0x7C, 0x5C }, // "e{~~{>|\"
                 Mask = "xxxxxxxx",
-                Severity2 = SignatureSeverity.Medium,
+                Severity = SignatureSeverity.Medium,
                 IsEnabled = true
             },
             new SignatureDefinition
@@ -104,7 +104,7 @@ namespace Launcher.AntiCheat
                 Name = "CE_Signature_0006",
                 Pattern = new byte[] { 0x4B, 0x65 }, // "Ke"
                 Mask = "xx",
-                Severity2 = SignatureSeverity.Low,
+                Severity = SignatureSeverity.Low,
                 IsEnabled = true
             }
         };
@@ -143,7 +143,7 @@ namespace Launcher.AntiCheat
             /// <summary>
             /// Defaults to Low when an initializer leaves it out.
             /// </summary>
-            public SignatureSeverity Severity2 { get; init; }
+            public SignatureSeverity Severity { get; init; }
             /// <summary>
             /// Defaults to false, so a definition that leaves it out is disabled.
             /// </summary>

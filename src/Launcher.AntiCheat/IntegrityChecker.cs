@@ -55,7 +55,7 @@ public partial class IntegrityChecker : IDisposable
     /// filling offsets 2 to 59, and the NT header offset at 60, matching the DOS header layout.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    private struct PeHeaderData
+    private struct ImageDosHeader
     {
         public ushort e_magic;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 29)]

@@ -185,7 +185,7 @@ public class ModuleIntegrity
         
         // SizeOfOptionalHeader is 16 bytes into the file header, which itself starts 4 bytes after
         // the NT header offset.
-        if (!ReadProcessMemory(hProcess, IntPtr.Add(baseAddress, ntHeaderOffset + 4 + 16), sizeBuffer, 2, out bytesRead))
+        if (!ReadProcessMemory(hProcess, IntPtr.Add(baseAddress, ntHeaderOffset + 4 + 16), sizeBuffer, sizeBuffer.Length, out bytesRead))
             return false;
         
         ushort optionalHeaderSize = BitConverter.ToUInt16(sizeBuffer, 0);
@@ -206,14 +206,13 @@ public class ModuleIntegrity
         // Check each executable section
         for (int i = 0; i < sectionCount; i++)
         {
-            ImageSectionHeader section = new ImageSectionHeader();
             int offset = i * sectionHeaderSize;
             
             byte[] sectionData = new byte[sectionHeaderSize];
             // Copies one 40-byte slice so ByteArrayToStructure can marshal it from offset zero.
             Array.Copy(sectionBuffer, offset, sectionData, 0, sectionHeaderSize);
             
-            section = ByteArrayToStructure<ImageSectionHeader>(sectionData);
+            ImageSectionHeader section = ByteArrayToStructure<ImageSectionHeader>(sectionData);
             
             // Check if this is an executable section
             if ((section.Characteristics & IMAGE_SCN_MEM_EXECUTE) != 0)

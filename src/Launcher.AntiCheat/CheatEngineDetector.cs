@@ -22,7 +22,7 @@ namespace Launcher.AntiCheat
         /// Process.ProcessName never includes the extension, so only the bare forms can match it
         /// directly.
         /// </summary>
-        private static string[] _processesNames =
+        private static string[] _processNames =
         {
             "cheatengine.x86_64.exe", "cheatengine-i386.exe", "cheatengine.exe",
             "cheatengine-x86_64.exe", "cheat engine", "cheatengine"
@@ -34,7 +34,7 @@ namespace Launcher.AntiCheat
             "EE93C1A5-80C0-4AD4-8C88-B5F15CB9EED4"
         };
 
-        private static string[] _windowTitlesPatterns = { "Cheat Engine", "WeMod" };
+        private static string[] _windowTitlePatterns = { "Cheat Engine", "WeMod" };
 
         /// <summary>
         /// Lowercase fragments, so comparisons against class names need to ignore case.
